@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using NorriLix;
 using UnityEngine;
-using UnityEngine.Advertisements;
 using UnityEngine.UI;
 
 /// <summary>

@@ -10,7 +10,6 @@ using Firebase.Unity.Editor;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine.Networking;
-using UnityEngine.Scripting;
 using UnityEngine.Events;
 
 namespace NorriLix {
