@@ -119,7 +119,8 @@ public class FortuneScript : Singleton<FortuneScript>
             _reword = RandomRewardData();
         }
         activRewardList.Add(_reword);
-        return _reword;
+        // A copy, so doubling or cancelling this card's reward leaves the config entry as it is.
+        return _reword.Copy();
     }
 
     private Reward RandomRewardData()

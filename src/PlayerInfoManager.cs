@@ -49,7 +49,7 @@ public class PlayerInfoManager : Singleton<PlayerInfoManager>
   {
     // The offline time is stored as UTC ticks, unlike the local ticks InvestmentScript stores.
     invest.offlineTime = UnbiasedTime.Instance.Now().ToUniversalTime().Ticks;
-    Local.SaveProfile();
+    UpdateProfile();
   }
 
   // Start is called before the first frame update

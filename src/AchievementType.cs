@@ -1,0 +1,20 @@
+public enum AchievementType
+{
+    tool,
+    seed,
+    gift,
+    animal,
+    medicine,
+    florist,
+    cloth,
+    house,
+    carte,
+    cooperative,
+    bookstore,
+    farm,
+    task,
+    box,
+    tap,
+    usegem,
+    renovate
+}

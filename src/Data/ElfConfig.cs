@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace NorriLix
+{
+    public class ElfConfig
+    {
+        public List<Elf> elfs = new List<Elf>();
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace NorriLix
+{
+    public class ElfProfile : Profile
+    {
+        public List<ProfileData> elfs = new List<ProfileData>();
+    }
+}

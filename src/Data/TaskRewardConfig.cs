@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace NorriLix
+{
+    public class TaskRewardConfig
+    {
+        public List<Reward> reward = new List<Reward>();
+    }
+}

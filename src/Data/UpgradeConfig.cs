@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace NorriLix
+{
+    public class UpgradeConfig
+    {
+        public List<Upgrade> upgrades = new List<Upgrade>();
+    }
+}

@@ -1,0 +1,5 @@
+public enum Language
+{
+    EN,
+    TH
+}

@@ -1,0 +1,11 @@
+public enum PageType
+{
+    Fortune,
+    FortunePopup,
+    Mail,
+    Parcel,
+    InvestOffline,
+    ShowReward,
+    TapEvent,
+    AfterRenovate
+}

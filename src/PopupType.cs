@@ -1,0 +1,7 @@
+public enum PopupType
+{
+    NONE,
+    FORTUNE,
+    MAIL,
+    PARCEL
+}

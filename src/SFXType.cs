@@ -1,0 +1,14 @@
+public enum SFXType
+{
+    Tap,
+    Box,
+    Mail,
+    OpenBox,
+    Card,
+    CardFlip,
+    CoinBlast,
+    GetGem,
+    Complete,
+    Reward,
+    Error
+}
