@@ -44,7 +44,7 @@ namespace Facebook.Unity
 
     public static class FB
     {
-        public static readonly List<AppEvent> AppEvents = new List<AppEvent>();
+        public static List<AppEvent> AppEvents = new List<AppEvent>();
 
         private static bool initialized;
         private static string account;

@@ -12,7 +12,7 @@ namespace Firebase
 {
     public class FirebaseApp
     {
-        private static readonly FirebaseApp defaultInstance = new FirebaseApp();
+        private static FirebaseApp defaultInstance = new FirebaseApp();
 
         public static FirebaseApp DefaultInstance
         {
@@ -97,7 +97,7 @@ namespace Firebase.Auth
 
     public class FirebaseAuth
     {
-        private static readonly FirebaseAuth defaultInstance = new FirebaseAuth();
+        private static FirebaseAuth defaultInstance = new FirebaseAuth();
         private static readonly Random random = new Random();
 
         // One account per Facebook token, so signing in again with it gives the same uid.
@@ -147,13 +147,13 @@ namespace Firebase.Database
     public static class ServerValue
     {
         // Written as the server's current time in Unix milliseconds.
-        public static readonly object Timestamp = new object();
+        public static object Timestamp = new object();
     }
 
     public class FirebaseDatabase
     {
         private const string PushChars = "-0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ_abcdefghijklmnopqrstuvwxyz";
-        private static readonly FirebaseDatabase defaultInstance = new FirebaseDatabase();
+        private static FirebaseDatabase defaultInstance = new FirebaseDatabase();
 
         private readonly JObject root = new JObject();
         private long lastPushTime;
@@ -568,7 +568,7 @@ namespace Firebase.Analytics
 
     public static class FirebaseAnalytics
     {
-        public static readonly List<AnalyticsEvent> Events = new List<AnalyticsEvent>();
+        public static List<AnalyticsEvent> Events = new List<AnalyticsEvent>();
 
         public static void LogEvent(string name)
         {

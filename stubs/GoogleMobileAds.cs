@@ -21,7 +21,7 @@ namespace GoogleMobileAds.Api
 
     public class RewardBasedVideoAd
     {
-        private static readonly RewardBasedVideoAd instance = new RewardBasedVideoAd();
+        private static RewardBasedVideoAd instance = new RewardBasedVideoAd();
 
         // The ad unit of the ad waiting to be shown; null when none is loaded.
         private string loadedAdUnitId;

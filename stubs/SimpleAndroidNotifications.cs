@@ -15,7 +15,7 @@ namespace Assets.SimpleAndroidNotifications
 
     public static class NotificationManager
     {
-        public static readonly List<PendingNotification> Pending = new List<PendingNotification>();
+        public static List<PendingNotification> Pending = new List<PendingNotification>();
 
         // A notification sent again with the same id replaces the pending one, as on the device.
         public static void Send(int id, TimeSpan delay, string title, string message)
