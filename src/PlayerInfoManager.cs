@@ -123,8 +123,8 @@ public class PlayerInfoManager : Singleton<PlayerInfoManager>
 
   public void AddMoneyPerReward(float value, int unit)
   {
-    Singleton<UIController>.Instance.UpdateMoneyText();
     AddMoney(value, unit);
+    Singleton<UIController>.Instance.UpdateMoneyText();
   }
 
   public void AddMoneyPreSec(float value, int unit)

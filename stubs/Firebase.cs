@@ -408,8 +408,8 @@ namespace Firebase.Database
             return new JValue(child.Name);
         }
 
-        // Absent, then booleans, then numbers (numeric strings count as numbers), then strings, then
-        // nodes; equal values by key.
+        // Absent, then booleans, then numbers, then strings (by character, as the server sorts them,
+        // so "120" comes before "50"), then nodes; equal values by key.
         private static int Compare(JToken a, string keyA, JToken b, string keyB)
         {
             int rankA = Rank(a);
@@ -447,8 +447,7 @@ namespace Firebase.Database
                 case JTokenType.Float:
                     return 2;
                 case JTokenType.String:
-                    double number;
-                    return double.TryParse((string)value, NumberStyles.Float, CultureInfo.InvariantCulture, out number) ? 2 : 3;
+                    return 3;
                 default:
                     return 4;
             }

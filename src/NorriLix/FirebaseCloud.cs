@@ -194,10 +194,9 @@ namespace NorriLix {
                 yield break;
             
             Dictionary<string, object> childUpdate = new Dictionary<string, object>();
-            // The score is stored as the string passed in; the world leaderboard orders this node
-            // by value, so it parses each entry with int.Parse and a non-numeric value throws
-            // there.
-            childUpdate["Score/AllTime/" + _userId] = dataDic["score"];
+            // The score is stored as a number, so the world leaderboard, which orders this node by
+            // value, ranks it numerically; a non-numeric score throws here.
+            childUpdate["Score/AllTime/" + _userId] = int.Parse(dataDic["score"]);
             _databaseReference.UpdateChildrenAsync(childUpdate);
         }
 
