@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -126,7 +125,7 @@ namespace Player
             return (T)roots[typeof(T)];
         }
 
-        static List<T> Many<T>(Component owner, string name, IEnumerable<string> names) where T : UnityEngine.Object
+        static List<T> Many<T>(Component owner, IEnumerable<string> names) where T : UnityEngine.Object
         {
             return names.Select(n => (T)Create(typeof(T), n, owner, owner.gameObject)).ToList();
         }
@@ -139,25 +138,25 @@ namespace Player
         static void FillLists()
         {
             var invest = Root<InvestContoller>();
-            invest.investButton = Many<InvestButton>(invest, "investButton", Numbered("investButton", 12));
+            invest.investButton = Many<InvestButton>(invest, Numbered("investButton", 12));
 
             var sound = Root<SoundController>();
-            sound.bgmClipList = Many<AudioClip>(sound, "bgm", Numbered("bgm", 3));
-            sound.sfxList = Many<AudioClip>(sound, "sfx", Enum.GetNames(typeof(SFXType)));
-            sound.sfxSourceList = Many<AudioSource>(sound, "sfxSource", Numbered("sfxSource", 4));
+            sound.bgmClipList = Many<AudioClip>(sound, Numbered("bgm", 3));
+            sound.sfxList = Many<AudioClip>(sound, Enum.GetNames(typeof(SFXType)));
+            sound.sfxSourceList = Many<AudioSource>(sound, Numbered("sfxSource", 4));
 
             var images = Root<ImageSwitchForUpgrade>();
-            images.manaConsoleList = Many<Animator>(images, "manaConsole", Numbered("manaConsole", 3));
-            images.maniConsoleList = Many<Animator>(images, "maniConsole", Numbered("maniConsole", 3));
-            images.peteConsoleList = Many<ConsoleManager>(images, "peteConsole", Numbered("peteConsole", 3));
-            images.tvList = Many<GameObject>(images, "tv", Numbered("tv", 3));
-            images.roomImageList = Many<Sprite>(images, "room", Numbered("room", 3));
-            images.doorPartIList = Many<Sprite>(images, "doorPartI", Numbered("doorPartI", 3));
-            images.doorPartIIList = Many<Sprite>(images, "doorPartII", Numbered("doorPartII", 3));
+            images.manaConsoleList = Many<Animator>(images, Numbered("manaConsole", 3));
+            images.maniConsoleList = Many<Animator>(images, Numbered("maniConsole", 3));
+            images.peteConsoleList = Many<ConsoleManager>(images, Numbered("peteConsole", 3));
+            images.tvList = Many<GameObject>(images, Numbered("tv", 3));
+            images.roomImageList = Many<Sprite>(images, Numbered("room", 3));
+            images.doorPartIList = Many<Sprite>(images, Numbered("doorPartI", 3));
+            images.doorPartIIList = Many<Sprite>(images, Numbered("doorPartII", 3));
 
             var conveyer = Root<ConveyerController>();
-            conveyer.conveyerList = Many<GameObject>(conveyer, "conveyer", Numbered("conveyer", 3));
-            conveyer.animators = Many<Animator>(conveyer, "conveyerAnimator", Numbered("conveyerAnimator", 3));
+            conveyer.conveyerList = Many<GameObject>(conveyer, Numbered("conveyer", 3));
+            conveyer.animators = Many<Animator>(conveyer, Numbered("conveyerAnimator", 3));
 
             // "<item>_<level>" for every firmware level that unlocks an item, and a switch button
             // for each item level.
@@ -177,17 +176,17 @@ namespace Player
             }
 
             var fortune = Root<FortuneScript>();
-            fortune.cardSprList = Many<Sprite>(fortune, "card", new[] { "cardClose", "cardOpen" });
-            fortune.rewardSprList = Many<Sprite>(fortune, "reward", Enum.GetNames(typeof(FortuneType)));
+            fortune.cardSprList = Many<Sprite>(fortune, new[] { "cardClose", "cardOpen" });
+            fortune.rewardSprList = Many<Sprite>(fortune, Enum.GetNames(typeof(FortuneType)));
 
             var special = Root<SpecialManager>();
-            special.sprList = Many<Sprite>(special, "special", Numbered("special", 2)).ToArray();
+            special.sprList = Many<Sprite>(special, Numbered("special", 2)).ToArray();
 
             var decorations = (Local.GetConfig(typeof(DecorationConfig)) as DecorationConfig).decorations;
             var sprites = Root<SpriteDataManager>();
-            sprites.decorationSprList = Many<Sprite>(sprites, "decoration", decorations.Select(d => d.ItemName));
+            sprites.decorationSprList = Many<Sprite>(sprites, decorations.Select(d => d.ItemName));
             var decorate = Root<DecorateController>();
-            decorate.decorateObjList = Many<GameObject>(decorate, "decoration", decorations.Select(d => d.Id));
+            decorate.decorateObjList = Many<GameObject>(decorate, decorations.Select(d => d.Id));
         }
 
         static FirmeareButtonSwitch SwitchButton(UpgradePanel panel, string item, int level, int unlockLevel)
