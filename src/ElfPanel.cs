@@ -82,6 +82,6 @@ public class ElfPanel : MonoBehaviour
 		curbonus.text = (data.level * Config.rateBonus).ToString ();
 		nextbonus.text = ((data.level + 1) * Config.rateBonus).ToString ();
 
-		cost.text = data.price.ToString () + data.priceUnit.GetUnit ();
+		cost.text = data.price.ToString ("G7") + data.priceUnit.GetUnit ();
 	}
 }

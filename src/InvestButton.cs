@@ -27,7 +27,7 @@ public class InvestButton : MonoBehaviour{
     public void SetUI(InvestData data)
     {
         lvText.text = data.level.ToString();
-        moneyText.text = data.price + " " + ConvertExtensions.GetUnit(data.priceUnit);
+        moneyText.text = data.price.ToString("G7") + " " + ConvertExtensions.GetUnit(data.priceUnit);
     }
 
 }

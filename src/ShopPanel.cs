@@ -66,7 +66,7 @@ public class ShopPanel : MonoBehaviour
 		// in the same unit; e.g. unit 2 shown in unit 1 is multiplied by 1000.
 		value = _data.income * Mathf.Pow(1000, (_data.incomeUnit - unit));
 		curIncome.text = value.ToString("#,##0.00");
-		cost.text = costStr.Replace("[value]", _data.price + "").Replace("[unit]", ConvertExtensions.GetUnit(_data.priceUnit));
+		cost.text = costStr.Replace("[value]", _data.price.ToString("G7")).Replace("[unit]", ConvertExtensions.GetUnit(_data.priceUnit));
 
 		lvOffline.text = TextManager.GetText(lvOfflineStr).Replace("[x]", _data.levelOff + "");
 

@@ -66,6 +66,10 @@ namespace Tests
                 Assert.True(panel.GetBool("Open"));
                 game.Run("wait 0.2");
                 Assert.False(panel.GetBool("Open"));
+
+                game.Run("tap 11", "click InvestContoller.UpgradeShop");
+                Assert.Equal("11.449 ", game.Text("InvestContoller/panelShop/cost"));
+                Assert.Equal("11.449 ", game.Text("InvestContoller/investButton1/moneyText"));
             });
         }
 
