@@ -740,7 +740,7 @@ namespace UnityEngine
             get { return RuntimePlatform.LinuxPlayer; }
         }
 
-        /// <summary>GAME_DATA_DIR if set, else LocalApplicationData/FactoryStory; created if missing.</summary>
+        /// <summary>GAME_DATA_DIR if set, else LocalApplicationData/IdleGame; created if missing.</summary>
         public static string persistentDataPath
         {
             get
@@ -748,7 +748,7 @@ namespace UnityEngine
                 string path = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
                 if (string.IsNullOrEmpty(path))
                 {
-                    path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "FactoryStory");
+                    path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "IdleGame");
                 }
                 Directory.CreateDirectory(path);
                 return path;

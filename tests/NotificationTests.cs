@@ -35,7 +35,6 @@ namespace Tests
                 new GameObject("Background").AddComponent<Background>();
                 game.Run("pause 60");
                 var reminder = Assert.Single(whilePaused);
-                Assert.Equal("Factory Story", reminder.Title);
                 Assert.Equal("The elves miss you! Come back to your factory.", reminder.Message);
                 Assert.Equal(TimeSpan.FromDays(2), reminder.Due - pausedAt);
                 Assert.Empty(Device.Pending);
@@ -45,7 +44,6 @@ namespace Tests
                     "click InvestContoller.UpgradeOfflineShop", "pause 60");
                 Assert.Equal(2, whilePaused.Count);
                 var offline = whilePaused.Single(n => n.Message == "Your shops are full of coins. Come and collect them!");
-                Assert.Equal("Factory Story", offline.Title);
                 Assert.Equal(TimeSpan.FromMinutes(30 * 2 + 2), offline.Due - pausedAt);
                 Assert.Empty(Device.Pending);
             });

@@ -44,15 +44,15 @@ namespace Tests
                 boxes.RemoveAll(b => b.reward != "gem");
                 boxes[0].luck = 100;
                 Assert.Equal("No news", game.Text("FlashNew/flashNewText"));
-                FlashNew.Instance.SetFlashNew(new List<string> { "Factory Story" });
+                FlashNew.Instance.SetFlashNew(new List<string> { "tool" });
                 game.Run("wait 29.5");
                 Assert.Equal("No news", game.Text("FlashNew/flashNewText"));
                 game.Run("wait 11", "click ParcelScript.OpenPopup", "swipe", "wait 2.5");
-                Assert.Equal("Factory Story", game.Text("FlashNew/flashNewText"));
+                Assert.Equal("Tool Shop", game.Text("FlashNew/flashNewText"));
                 game.Run("wait 17");
                 Assert.Equal("<color=#50FF92FF>Today's Unboxed Gems: 2/25</color>", game.Text("FlashNew/flashNewText"));
                 game.Run("wait 30");
-                Assert.Equal("Factory Story", game.Text("FlashNew/flashNewText"));
+                Assert.Equal("Tool Shop", game.Text("FlashNew/flashNewText"));
             });
         }
     }
