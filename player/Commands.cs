@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -15,7 +16,38 @@ namespace Player
     /// </summary>
     public static class Commands
     {
+        /// <summary>
+        /// The buttons the game disables, by the method they call: the path of fields from the
+        /// clicked component to its Button or CanvasGroup.
+        /// </summary>
+        static readonly Dictionary<string, string> Buttons = new Dictionary<string, string>
+        {
+            ["InvestContoller.UpgradeOfflineShop"] = "panelShop.upgradeOfflineBT",
+            ["FortunePopupScript.WatchVideo"] = "videoButton",
+            ["FortunePopupScript.UseRuby"] = "rubyButton",
+            ["TaskContoller.ClaimReward"] = "taskPanel.btClaim",
+            ["TaskContoller.SkipTask"] = "taskPanel.btSkip",
+            ["SettingController.ChangeToThai"] = "thaiBT",
+            ["SettingController.ChangeToEng"] = "engBT",
+            ["SettingController.LogIn"] = "loginBT",
+            ["FirmeareButtonSwitch.SwitchItem"] = "switchBt",
+            ["DecorateInfoScript.Switch"] = "switchBt",
+            ["BrowserController.OpenBrowser"] = "btBrowser",
+        };
+
         public static string Run(string line)
+        {
+            try
+            {
+                return RunCommand(line);
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is OverflowException || e is InvalidCastException)
+            {
+                return "cannot read \"" + line.Trim() + "\": " + e.Message + "\n";
+            }
+        }
+
+        static string RunCommand(string line)
         {
             var words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0)
@@ -35,8 +67,9 @@ namespace Player
                     }
                     return string.Empty;
                 case "hold":
+                    float held = Seconds(arg);
                     TapArea<IPointerDownHandler>().OnPointerDown(new PointerEventData());
-                    Host.Run(Seconds(arg));
+                    Host.Run(held);
                     TapArea<IPointerUpHandler>().OnPointerUp(new PointerEventData());
                     return string.Empty;
                 case "swipe":
@@ -81,7 +114,8 @@ namespace Player
 
         /// <summary>
         /// Presses a button: calls METHOD of a component on the GameObject NAME ("NAME#2" for the
-        /// second object of that name), converting ARG to the method's parameter type.
+        /// second object of that name), converting ARG to the method's parameter type. A disabled
+        /// button does nothing; an exception from the method is logged, as the engine does.
         /// </summary>
         static string Click(string arg)
         {
@@ -109,11 +143,24 @@ namespace Player
                 if (method == null)
                     continue;
                 object[] args = argCount == 0 ? new object[0] : new[] { Convert(value, method.GetParameters()[0].ParameterType) };
-                method.Invoke(method.IsStatic ? null : component, args);
+                if (Disabled(component, methodName))
+                    return name + "." + methodName + ": the button is disabled\n";
+                Host.Call(method.IsStatic ? null : component, method, args);
                 Host.Frame();
                 return string.Empty;
             }
             return "no method " + methodName + " on " + name + "\n";
+        }
+
+        static bool Disabled(Component component, string methodName)
+        {
+            string path;
+            if (!Buttons.TryGetValue(component.GetType().Name + "." + methodName, out path))
+                return false;
+            object button = component;
+            foreach (var field in path.Split('.'))
+                button = button.GetType().GetField(field).GetValue(button);
+            return button is Button ? !((Button)button).interactable : !((CanvasGroup)button).interactable;
         }
 
         static object Convert(string value, Type type)

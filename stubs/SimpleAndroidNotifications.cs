@@ -1,7 +1,9 @@
 // Stand-in for the Simple Android Notifications asset (the device's local notification service):
-// keeps the pending notifications with the time each is due, and cancels them by id.
+// keeps the pending notifications with the time each is due, cancels them by id, and shows each
+// one when it comes due.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Assets.SimpleAndroidNotifications
 {
@@ -16,6 +18,7 @@ namespace Assets.SimpleAndroidNotifications
     public static class NotificationManager
     {
         public static List<PendingNotification> Pending = new List<PendingNotification>();
+        public static List<PendingNotification> Shown = new List<PendingNotification>();
 
         // A notification sent again with the same id replaces the pending one, as on the device.
         public static void Send(int id, TimeSpan delay, string title, string message)
@@ -33,6 +36,17 @@ namespace Assets.SimpleAndroidNotifications
         public static void Cancel(int id)
         {
             Pending.RemoveAll(n => n.Id == id);
+        }
+
+        // Called as the clock moves: prints each notification that has come due and drops it.
+        public static void ShowDue(DateTime now)
+        {
+            foreach (PendingNotification due in Pending.Where(n => n.Due <= now).OrderBy(n => n.Due).ToList())
+            {
+                Pending.Remove(due);
+                Shown.Add(due);
+                Console.WriteLine("[notification] " + due.Title + ": " + due.Message);
+            }
         }
     }
 }

@@ -60,6 +60,7 @@ namespace UnityEngine
         {
             inFrame = true;
             frameCount++;
+            Assets.SimpleAndroidNotifications.NotificationManager.ShowDue(Now);
             RunPendingStarts();
             var updating = updaters.ToList();
             foreach (var c in updating)
@@ -120,6 +121,7 @@ namespace UnityEngine
                 if (!c.destroyed) SendMessage(c, "OnApplicationPause", true);
             }
             pausedSeconds += seconds;
+            Assets.SimpleAndroidNotifications.NotificationManager.ShowDue(Now);
             foreach (var c in components.ToList())
             {
                 if (!c.destroyed) SendMessage(c, "OnApplicationPause", false);
@@ -236,7 +238,7 @@ namespace UnityEngine
             if (method != null) Call(c, method, args.Length == 0 ? null : args);
         }
 
-        internal static void Call(object target, MethodInfo method, object[] args)
+        public static void Call(object target, MethodInfo method, object[] args)
         {
             try
             {

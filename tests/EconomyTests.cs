@@ -90,6 +90,11 @@ namespace Tests
                 Assert.Equal("30", game.Text("InvestContoller/panelShop/curTimeOffline"));
                 Assert.Equal("60", game.Text("InvestContoller/panelShop/nextTimeOffline"));
                 Assert.Equal(1, InvestContoller.Instance.dicInvest["tool"].levelOff);
+
+                game.Run("click InvestContoller.UpgradeOfflineShop");
+                Assert.Equal("InvestContoller.UpgradeOfflineShop: the button is disabled\n", game.Run("click InvestContoller.UpgradeOfflineShop"));
+                Assert.Equal("2", game.Text("UIController/rubeText"));
+                Assert.Equal(2, InvestContoller.Instance.dicInvest["tool"].levelOff);
             });
         }
 

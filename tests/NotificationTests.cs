@@ -27,7 +27,7 @@ namespace Tests
         }
 
         [Fact]
-        public void PauseSchedulesRemindersAndResumeCancelsThem()
+        public void PauseSchedulesRemindersThatShowWhenDueAndResumeCancelsThem()
         {
             World.Run(() =>
             {
@@ -38,13 +38,17 @@ namespace Tests
                 Assert.Equal("The elves miss you! Come back to your factory.", reminder.Message);
                 Assert.Equal(TimeSpan.FromDays(2), reminder.Due - pausedAt);
                 Assert.Empty(Device.Pending);
+                Assert.Empty(Device.Shown);
+                game.Run("pause 180000");
+                Assert.Equal(reminder.Message, Assert.Single(Device.Shown).Message);
 
                 PlayerInfoManager.Instance.AddRuby(10);
-                game.Run("click InvestContoller.ShowShop ToolShop", "click InvestContoller.UpgradeOfflineShop",
-                    "click InvestContoller.UpgradeOfflineShop", "pause 60");
+                game.Run("tap 10", "click InvestContoller.ShowShop ToolShop", "click InvestContoller.UpgradeShop",
+                    "click InvestContoller.UpgradeOfflineShop", "click InvestContoller.UpgradeOfflineShop", "pause 3800");
                 Assert.Equal(2, whilePaused.Count);
                 var offline = whilePaused.Single(n => n.Message == "Your shops are full of coins. Come and collect them!");
                 Assert.Equal(TimeSpan.FromMinutes(30 * 2 + 2), offline.Due - pausedAt);
+                Assert.Equal(new[] { reminder.Message, offline.Message }, Device.Shown.Select(n => n.Message));
                 Assert.Empty(Device.Pending);
             });
         }
