@@ -1,6 +1,7 @@
 // Stand-in for the Facebook SDK for Unity: a local sign-in service. Login signs in the account named
 // by the environment variable FB_ACCOUNT ("player" when unset); the profile query answers that
-// account's names and email; app events are kept in a list.
+// account's names and email, the friends query the accounts named in FB_FRIENDS (comma-separated);
+// app events are kept in a list.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -91,28 +92,23 @@ namespace Facebook.Unity
             account = null;
         }
 
-        // Answers "/me?fields=a,b,..." for the signed-in account with the fields asked for.
+        // Answers "/me?fields=a,b,..." for the signed-in account, and "/me/friends?fields=..." with
+        // "data", a list of the friends' entries, with the fields asked for.
         public static void API(string query, HttpMethod method, FacebookDelegate<GraphResult> callback)
         {
             GraphResult result = new GraphResult();
             string[] parts = query.Split('?');
+            string path = parts[0].Trim('/');
             if (account == null)
             {
                 result.Error = "not logged in";
             }
-            else if (parts[0].Trim('/') != "me")
+            else if (path != "me" && path != "me/friends")
             {
                 result.Error = "unknown query: " + query;
             }
             else
             {
-                string[] names = account.Split(new[] { '.', '_', '-', ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                Dictionary<string, object> profile = new Dictionary<string, object>();
-                profile["id"] = UserIdOf(account);
-                profile["first_name"] = names.Length > 0 ? Capitalize(names[0]) : account;
-                profile["last_name"] = string.Join(" ", names.Skip(1).Select(Capitalize));
-                profile["email"] = account + "@example.com";
-
                 string fields = "id";
                 foreach (string parameter in parts.Skip(1).SelectMany(p => p.Split('&')))
                 {
@@ -122,13 +118,16 @@ namespace Facebook.Unity
                     }
                 }
 
-                result.ResultDictionary = new Dictionary<string, object>();
-                foreach (string field in fields.Split(','))
+                if (path == "me")
                 {
-                    if (profile.ContainsKey(field))
-                    {
-                        result.ResultDictionary[field] = profile[field];
-                    }
+                    result.ResultDictionary = Profile(account, fields);
+                }
+                else
+                {
+                    string friends = Environment.GetEnvironmentVariable("FB_FRIENDS") ?? string.Empty;
+                    result.ResultDictionary = new Dictionary<string, object>();
+                    result.ResultDictionary["data"] = friends.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
+                        .Select(friend => (object)Profile(friend, fields)).ToList();
                 }
             }
 
@@ -141,6 +140,27 @@ namespace Facebook.Unity
         public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
         {
             AppEvents.Add(new AppEvent { Name = logEvent, ValueToSum = valueToSum, Parameters = parameters });
+        }
+
+        // The fields asked for of an account's profile: its id, names and email.
+        private static Dictionary<string, object> Profile(string name, string fields)
+        {
+            string[] names = name.Split(new[] { '.', '_', '-', ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            Dictionary<string, object> profile = new Dictionary<string, object>();
+            profile["id"] = UserIdOf(name);
+            profile["first_name"] = names.Length > 0 ? Capitalize(names[0]) : name;
+            profile["last_name"] = string.Join(" ", names.Skip(1).Select(Capitalize));
+            profile["email"] = name + "@example.com";
+
+            Dictionary<string, object> answer = new Dictionary<string, object>();
+            foreach (string field in fields.Split(','))
+            {
+                if (profile.ContainsKey(field))
+                {
+                    answer[field] = profile[field];
+                }
+            }
+            return answer;
         }
 
         // A numeric id that is always the same for the same account (FNV-1a of its name).

@@ -36,20 +36,24 @@ namespace Tests
         }
 
         [Fact]
-        public void WorldTopListsTheHighestScoresFirst()
+        public void WorldAndFriendsTopsListTheHighestScoresFirst()
         {
             World.Run(() =>
             {
                 using var game = new GameRun();
+                Environment.SetEnvironmentVariable("FB_FRIENDS", "ann,bob");
                 foreach (var (name, score) in new[] { ("ann", 50), ("bob", 120), ("cid", 7) })
                 {
                     LogIn(game, name);
                     NorriLix.Social.SubmitScore(score);
                     game.Run("wait 0.1");
                 }
+                Environment.SetEnvironmentVariable("FB_FRIENDS", null);
                 NorriLix.Social.GetTopWorld(2, Answer);
+                NorriLix.Social.GetTopFriends(10, Answer);
                 game.Run("wait 0.1");
                 Assert.Equal(new[] { "Bob 120", "Ann 50" }, NorriLix.Social.Info.topWorlds.Select(u => u.firstName + " " + u.score));
+                Assert.Equal(new[] { "Bob 120", "Ann 50" }, NorriLix.Social.Info.topFriends.Select(u => u.firstName + " " + u.score));
             });
         }
 

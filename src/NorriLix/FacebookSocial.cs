@@ -6,8 +6,8 @@ using Facebook.Unity;
 namespace NorriLix
 {
 	/// <summary>
-	/// Bridges Social's login and logout to Facebook; a login also signs in to the cloud through
-	/// Social.SubmitUser.
+	/// Bridges Social's login and logout to Facebook; a login fills the friends, seeds the top
+	/// friends with them and signs in to the cloud through Social.SubmitUser.
 	/// </summary>
 	public class FacebookSocial : MonoBehaviour
 	{
@@ -40,12 +40,17 @@ namespace NorriLix
 					info.userId = login.AccessToken.UserId;
 					info.accessToken = login.AccessToken.TokenString;
 					info.network = "Facebook";
-					info.firstName = Field(me, "first_name");
-					info.lastName = Field(me, "last_name");
-					info.email = Field(me, "email");
+					info.firstName = Field(me.ResultDictionary, "first_name");
+					info.lastName = Field(me.ResultDictionary, "last_name");
+					info.email = Field(me.ResultDictionary, "email");
 
-					Social.SubmitUser();
-					Answer(callback, true);
+					FB.API("/me/friends?fields=id,first_name,last_name", HttpMethod.GET, delegate(GraphResult friends) {
+						info.friends = Friends(friends);
+						info.topFriends = new List<UserInfo> (info.friends);
+
+						Social.SubmitUser();
+						Answer(callback, true);
+					});
 				});
 			});
 		}
@@ -56,10 +61,30 @@ namespace NorriLix
 			Social.Info.loggedIn = false;
 		}
 
-		static string Field(GraphResult result, string name)
+		static string Field(Dictionary<string, object> values, string name)
 		{
 			object value;
-			return result.ResultDictionary.TryGetValue(name, out value) ? value + string.Empty : string.Empty;
+			return values.TryGetValue(name, out value) ? value + string.Empty : string.Empty;
+		}
+
+		/// <summary>
+		/// The friends' entries of a friends query; none when it failed.
+		/// </summary>
+		static List<UserInfo> Friends(GraphResult result)
+		{
+			List<UserInfo> friends = new List<UserInfo> ();
+			object data;
+			if (result.Error != null || !result.ResultDictionary.TryGetValue("data", out data))
+			{
+				Debug.LogError("Facebook friends query failed: " + result.Error);
+				return friends;
+			}
+
+			foreach (Dictionary<string, object> friend in (List<object>)data)
+			{
+				friends.Add(new UserInfo { id = Field(friend, "id"), firstName = Field(friend, "first_name"), lastName = Field(friend, "last_name") });
+			}
+			return friends;
 		}
 
 		static void Answer(UnityAction<bool> callback, bool success)
