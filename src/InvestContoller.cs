@@ -560,9 +560,9 @@ public class InvestContoller : Singleton<InvestContoller>
 
 	NorriLix.InvestData Downgrade (NorriLix.InvestData _shopData, NorriLix.Invest _shopConfig)
 	{
-		// This reverses the upgrade formula, with (1 / rateIncome) standing in for division. It
+		// This reverses the upgrade formula: divided by rateIncome, then the base taken off. It
 		// always flattens to unit 0 without the over-unit-3 branch.
-		_shopData.income = (_shopData.income *  Mathf.Pow (1000, _shopData.incomeUnit) - _shopConfig.baseIncome) * (1f / _shopConfig.rateIncome);
+		_shopData.income = _shopData.income *  Mathf.Pow (1000, _shopData.incomeUnit) / _shopConfig.rateIncome - _shopConfig.baseIncome;
 		_shopData.incomeUnit = 0;
 		// The price is set from the level before the decrement, so level 3 gets basePrice *
 		// ratePrice^2.

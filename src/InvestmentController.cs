@@ -74,9 +74,8 @@ public class InvestmentController : Singleton<InvestmentController>
     GetAllIncome.AddValue(Singleton<InvestContoller>.Instance.SumIncome.value, Singleton<InvestContoller>.Instance.SumIncome.unit);
     
     valueIncomeClick.Clear();
-    // This replaces the reference with the tap script's own object, so the Clear above acts on the
-    // previous object, not this one.
-    valueIncomeClick = Singleton<TapScript>.Instance.mRewardPerTap;
+    // Copied, not referenced, so the Clear above acts on this object and not on the tap script's.
+    valueIncomeClick.AddValue(Singleton<TapScript>.Instance.mRewardPerTap.value, Singleton<TapScript>.Instance.mRewardPerTap.unit);
 
     GetAllIncome.AddValue(valueIncomeClick.value * Singleton<TapScript>.Instance.lastTapPerSec, valueIncomeClick.unit);
   }

@@ -85,6 +85,8 @@ public class InvestmentScript : MonoBehaviour
 
   void SetQuitTime()
   {
+    // An inactive investment keeps no quit time, so its reactivation pays nothing for the stop.
+    if (!isActive) return;
     PlayerPrefs.SetString(key, UnbiasedTime.Instance.Now().Ticks+"");
     PlayerPrefs.Save();
   }

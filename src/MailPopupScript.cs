@@ -70,7 +70,7 @@ public class MailPopupScript : Singleton<MailPopupScript>
         mailText.text = TextManager.GetText(mailStr).Replace("[x]", TextManager.GetText("Money") + " " + curReward.amount + TextManager.GetText("For income?"));
         break;
       case "tap":
-        mailText.text = TextManager.GetText(mailStr).Replace("[x]", TextManager.GetText("Tap") + " x" + curReward.amount + TextManager.GetText("For") + curReward.timeInSec) + TextManager.GetText("Sec") + "?";
+        mailText.text = TextManager.GetText(mailStr).Replace("[x]", TextManager.GetText("Tap") + " x" + curReward.amount + TextManager.GetText("For") + curReward.timeInSec + TextManager.GetText("Sec") + "?");
         break;
     }
 
@@ -117,7 +117,7 @@ public class MailPopupScript : Singleton<MailPopupScript>
         rewardText.text = TextManager.GetText(rewardStr).Replace("[type]", TextManager.GetText("Money")).Replace("[x]", curReward.amount + string.Empty + TextManager.GetText("For income"));
         break;
       case "tap":
-        rewardText.text = TextManager.GetText(rewardStr).Replace("[type]", TextManager.GetText("Tap")).Replace("[x]", curReward.amount + "x " + TextManager.GetText("For") + curReward.timeInSec)+ TextManager.GetText("Sec");
+        rewardText.text = TextManager.GetText(rewardStr).Replace("[type]", TextManager.GetText("Tap")).Replace("[x]", curReward.amount + "x " + TextManager.GetText("For") + curReward.timeInSec + TextManager.GetText("Sec"));
         break;
     }
     mailGroup.localPosition = Vector3.up * 10000;

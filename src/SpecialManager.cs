@@ -146,7 +146,7 @@ public class SpecialManager : Singleton<SpecialManager>
         timeIncome = _time;
         currentIncome = SpecialType.INCOME;
 
-        StartSpecial();
+        StartSpecial(currentIncome);
         BrowserController.Instance.CloseBrowserForSpecial();
         card.alpha = 0;
         card.blocksRaycasts = false;
@@ -176,7 +176,7 @@ public class SpecialManager : Singleton<SpecialManager>
             timeIncome = _time;
             currentIncome = _type;
 
-            StartSpecial();
+            StartSpecial(_type);
             card.alpha = 0;
             card.blocksRaycasts = false;
         }
@@ -186,7 +186,7 @@ public class SpecialManager : Singleton<SpecialManager>
             timeIncome = _time;
             currentIncome = _type;
 
-            StartSpecial();
+            StartSpecial(_type);
             card.alpha = 0;
             card.blocksRaycasts = false;
         }
@@ -195,12 +195,13 @@ public class SpecialManager : Singleton<SpecialManager>
     public void StartTapForPopUp()
     {
         SoundController.Instance.PlayBonusTap();
-        StartSpecial();
+        StartSpecial(currentTap);
         HideEventGroup();
     }
 
     /// <summary>
-    /// Declining the popup clears the pending tap bonus and brings back the event group at once.
+    /// Declining the popup clears the pending tap bonus and brings back the event group, unless an
+    /// income bonus still runs.
     /// </summary>
     public void SkipForPopup()
     {
@@ -208,28 +209,29 @@ public class SpecialManager : Singleton<SpecialManager>
         cntTimeTap = 0;
         currentTap = SpecialType.NONE;
         isStartTap = false;
-        ShowEventGroup();
+        if (currentIncome == SpecialType.NONE)
+            ShowEventGroup();
     }
 
     /// <summary>
-    /// Only one branch runs per call, and a set tap bonus is checked first.
+    /// Starts the bonus of the type given: the tap bonus, or the income bonus or power cut.
     /// </summary>
-    void StartSpecial()
+    void StartSpecial(SpecialType _type)
     {
-        if (currentTap == SpecialType.TAP)
+        if (_type == SpecialType.TAP)
         {
             tapUI.Show(timeTap.ToString(), amountTap.ToString());
             isStartTap = true;
             cntTimeTap = timeTap;
 
         }
-        else if (currentIncome == SpecialType.INCOME)
+        else if (_type == SpecialType.INCOME)
         {
             investUpUI.Show(timeIncome.ToString(), amountIncome.ToString());
             isStartIcome = true;
             cntTimeincome = timeIncome;
         }
-        else if (currentIncome == SpecialType.INCOMEDOWN)
+        else if (_type == SpecialType.INCOMEDOWN)
         {
             investDownUI.Show(timeIncome.ToString(), amountIncome.ToString());
             

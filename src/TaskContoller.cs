@@ -292,7 +292,7 @@ public class TaskContoller : Singleton<TaskContoller>
 						taskProfile.completeCost.AddValue(
 							Singleton<UpgradeController>.Instance.SumIncomePreClick.value * taskProfile.task.amount,
 							Singleton<UpgradeController>.Instance.SumIncomePreClick.unit);
-						if (taskProfile.completeCost.value == 0)
+						if (Singleton<UpgradeController>.Instance.SumIncomePreClick.value == 0)
 						{
 							taskProfile.completeCost.AddValue(taskProfile.task.amount,
 								Singleton<UpgradeController>.Instance.SumIncomePreClick.unit);

@@ -134,5 +134,26 @@ namespace Tests
                 Assert.True(game.Number("UIController/moneyText") > money);
             });
         }
+
+        [Fact]
+        public void IncomeBonusStartedWhileATapBonusWaitsRunsBesideItAndTheGroupReturnsAfterBoth()
+        {
+            World.Run(() =>
+            {
+                using var game = new GameRun();
+                var special = SpecialManager.Instance;
+                special.StartTapSpecial(SpecialType.TAP, 3, 20);
+                special.StartTapSpecial(SpecialType.INCOME, 2, 10);
+                game.Run("wait 1");
+                Assert.Equal("2", game.Text("SpecialManager/investUpUI/amountText"));
+                Assert.Null(game.Text("SpecialManager/tapUI/amountText"));
+                game.Run("click popupClickSp.StartEventTap", "wait 1");
+                Assert.Equal("3", game.Text("SpecialManager/tapUI/amountText"));
+                game.Run("wait 20");
+                Assert.Null(game.Text("SpecialManager/investUpUI/amountText"));
+                Assert.Null(game.Text("SpecialManager/tapUI/amountText"));
+                Assert.Equal(1, special.mail.alpha);
+            });
+        }
     }
 }

@@ -123,8 +123,9 @@ namespace Tests
 
                 Pick(game, "investlose");
                 Assert.Equal("Bad luck! Tool Shop loses one level.", game.Text("FortunePopupScript/rewardText"));
-                game.Run("click FortunePopupScript.AcceptReward");
+                game.Run("click FortunePopupScript.AcceptReward", "wait 1");
                 Assert.Equal("0", game.Text("InvestContoller/investButton1/lvText"));
+                Assert.Equal("0.00 ", game.Text("UIController/investmentText"));
             });
         }
     }
