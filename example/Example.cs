@@ -63,7 +63,7 @@ namespace Example
             foreach (var e in FB.AppEvents)
                 Console.WriteLine("Facebook analytics kept: " + e.Name + " " + string.Join(", ", e.Parameters.Select(p => p.Key + "=" + p.Value)));
             foreach (var e in FirebaseAnalytics.Events)
-                Console.WriteLine("Firebase analytics kept: " + e.Name + " " + e.ParameterName + "=" + e.ParameterValue);
+                Console.WriteLine("Firebase analytics kept: " + e.Name + " " + string.Join(", ", e.Parameters.Select(p => p.Name + "=" + p.Value)));
         }
 
         // Signs in that Facebook account, with the other accounts as its friends.

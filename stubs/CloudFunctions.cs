@@ -5,9 +5,12 @@ using UnityEngine;
 
 public static class CloudFunctions
 {
+    // Set by a test: the server can't be reached.
+    public static bool Unreachable;
+
     /// <summary>
     /// The body for a GET: ".../timestamp" answers the host's time in Unix seconds; anything else
-    /// is not found and answers an empty body.
+    /// is not found: null.
     /// </summary>
     public static string Get(string url)
     {
@@ -16,6 +19,6 @@ public static class CloudFunctions
         {
             return "{\"timestamp\": " + new DateTimeOffset(Host.Now).ToUnixTimeSeconds() + "}";
         }
-        return string.Empty;
+        return null;
     }
 }

@@ -159,6 +159,9 @@ namespace Firebase.Database
         private long lastPushTime;
         private long pushCount;
 
+        // Set by a test: the database's rules refuse every write.
+        public bool WritesDenied;
+
         public static FirebaseDatabase DefaultInstance
         {
             get { return defaultInstance; }
@@ -479,6 +482,10 @@ namespace Firebase.Database
         // Each key is a path below this reference ("a/b" allowed) whose node is replaced by its value.
         public Task UpdateChildrenAsync(IDictionary<string, object> update)
         {
+            if (Database.WritesDenied)
+            {
+                return Task.FromException(new InvalidOperationException("Permission denied"));
+            }
             long now = FirebaseDatabase.NowMs();
             foreach (KeyValuePair<string, object> pair in update)
             {
@@ -558,25 +565,31 @@ namespace Firebase.Database
 
 namespace Firebase.Analytics
 {
+    public class Parameter
+    {
+        public readonly string Name;
+        public readonly string Value;
+
+        public Parameter(string parameterName, string parameterValue)
+        {
+            Name = parameterName;
+            Value = parameterValue;
+        }
+    }
+
     public class AnalyticsEvent
     {
         public string Name;
-        public string ParameterName;
-        public string ParameterValue;
+        public Parameter[] Parameters;
     }
 
     public static class FirebaseAnalytics
     {
         public static List<AnalyticsEvent> Events = new List<AnalyticsEvent>();
 
-        public static void LogEvent(string name)
+        public static void LogEvent(string name, params Parameter[] parameters)
         {
-            Events.Add(new AnalyticsEvent { Name = name });
-        }
-
-        public static void LogEvent(string name, string parameterName, string parameterValue)
-        {
-            Events.Add(new AnalyticsEvent { Name = name, ParameterName = parameterName, ParameterValue = parameterValue });
+            Events.Add(new AnalyticsEvent { Name = name, Parameters = parameters });
         }
     }
 }

@@ -1444,11 +1444,14 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         private string url;
 
         public DownloadHandler downloadHandler { get; private set; }
+        public bool isNetworkError { get; private set; }
+        public bool isHttpError { get; private set; }
+        public string error { get; private set; }
 
         public static UnityWebRequest Get(string uri)
         {
@@ -1458,8 +1461,18 @@ namespace UnityEngine.Networking
         /// <summary>Answered in-process by the cloud functions stand-in; done at once.</summary>
         public AsyncOperation Send()
         {
-            downloadHandler = new DownloadHandler { text = CloudFunctions.Get(url) };
+            string body = CloudFunctions.Unreachable ? null : CloudFunctions.Get(url);
+            isNetworkError = CloudFunctions.Unreachable;
+            isHttpError = !isNetworkError && body == null;
+            error = isNetworkError ? "Cannot connect to destination host" : isHttpError ? "HTTP/1.1 404 Not Found" : null;
+            downloadHandler = new DownloadHandler { text = body ?? string.Empty };
             return new AsyncOperation { isDone = true };
+        }
+
+        /// <summary>Releases the request with its download handler, which can't be read after.</summary>
+        public void Dispose()
+        {
+            downloadHandler = null;
         }
     }
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Facebook.Unity;
 using Firebase.Analytics;
+using GoogleMobileAds.Api;
 using NorriLix;
 using Xunit;
 
@@ -26,8 +27,8 @@ namespace Tests
                 Analytic.LogEvent("start");
                 Assert.Equal(new[] { "renovate 0 count=2,shop=tool", "start 0 " },
                     FB.AppEvents.Select(e => e.Name + " " + e.ValueToSum + " " + (e.Parameters == null ? "" : string.Join(",", e.Parameters.Select(p => p.Key + "=" + p.Value)))));
-                Assert.Equal(new[] { "renovate count=2", "renovate shop=tool", "start =" },
-                    FirebaseAnalytics.Events.Select(e => e.Name + " " + e.ParameterName + "=" + e.ParameterValue));
+                Assert.Equal(new[] { "renovate count=2,shop=tool", "start " },
+                    FirebaseAnalytics.Events.Select(e => e.Name + " " + string.Join(",", e.Parameters.Select(p => p.Name + "=" + p.Value))));
             });
         }
 
@@ -40,6 +41,24 @@ namespace Tests
                 Assert.True(Ad.Ready());
                 Ad.Show(Answer);
                 Assert.Equal(new[] { true }, answers);
+                Assert.True(Ad.Ready());
+            });
+        }
+
+        [Fact]
+        public void AFailedLoadIsTriedAgainAndAVideoClosedEarlyAnswersFalse()
+        {
+            World.Run(() =>
+            {
+                RewardBasedVideoAd.NoFill = true;
+                using var game = new GameRun();
+                Assert.False(Ad.Ready());
+                RewardBasedVideoAd.NoFill = false;
+                game.Run("wait 31");
+                Assert.True(Ad.Ready());
+                RewardBasedVideoAd.ClosedEarly = true;
+                Ad.Show(Answer);
+                Assert.Equal(new[] { false }, answers);
                 Assert.True(Ad.Ready());
             });
         }

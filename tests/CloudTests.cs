@@ -41,7 +41,8 @@ namespace Tests
             World.Run(() =>
             {
                 using var game = new GameRun();
-                Environment.SetEnvironmentVariable("FB_FRIENDS", "ann,bob");
+                Environment.SetEnvironmentVariable("FB_FRIENDS", "ann,bob,dan,eve");
+                LogIn(game, "eve");
                 foreach (var (name, score) in new[] { ("ann", 50), ("bob", 120), ("cid", 7) })
                 {
                     LogIn(game, name);
@@ -66,9 +67,22 @@ namespace Tests
                 LogIn(game, "bob");
                 string bob = NorriLix.Social.Info.userId;
                 LogIn(game, "ann");
+                CloudFunctions.Unreachable = true;
+                NorriLix.Social.SendGift(bob, "gem 4", Answer);
+                game.Run("wait 0.1");
+                CloudFunctions.Unreachable = false;
+                FirebaseDatabase.DefaultInstance.WritesDenied = true;
+                NorriLix.Social.SendGift(bob, "gem 4", Answer);
+                game.Run("wait 0.1");
+                FirebaseDatabase.DefaultInstance.WritesDenied = false;
+                NorriLix.Social.SendGift("dan", "gem 4", Answer);
+                game.Run("wait 0.1");
+                Assert.Equal(new[] { "False 0", "False 0", "False 0" }, answers);
+                answers.Clear();
                 NorriLix.Social.SendGift(bob, "gem 5", Answer);
                 game.Run("wait 10");
                 NorriLix.Social.SendGift(bob, "gem 6", Answer);
+                NorriLix.Social.SendGift(bob, "gem 6", null);
                 game.Run("pause 3600");
                 NorriLix.Social.SendGift(bob, "gem 7", Answer);
                 game.Run("wait 0.1");
@@ -82,6 +96,11 @@ namespace Tests
                 game.Run("wait 0.1");
                 var gifts = NorriLix.Social.Info.gifts;
                 Assert.Equal(new[] { "Ann gem 5", "Ann gem 7" }, gifts.Select(g => g.firstName + " " + g.payload));
+                FirebaseDatabase.DefaultInstance.WritesDenied = true;
+                NorriLix.Social.AcceptGift(gifts[0].requestId, Answer);
+                game.Run("wait 0.1");
+                FirebaseDatabase.DefaultInstance.WritesDenied = false;
+                Assert.Equal("False", answers[3]);
                 NorriLix.Social.AcceptGift(gifts[0].requestId, null);
                 game.Run("wait 0.1");
                 NorriLix.Social.GetGift(null);
@@ -100,6 +119,9 @@ namespace Tests
                 PlayerInfoManager.Instance.AddRuby(7);
                 Cloud.SaveProfile(Answer);
                 game.Run("wait 0.1");
+                var save = FirebaseDatabase.DefaultInstance.RootReference.Child("Save");
+                string uid = ((Dictionary<string, object>)save.GetValueAsync().Result.Value).Keys.Single();
+                save.Child(uid).UpdateChildrenAsync(new Dictionary<string, object> { { "TaskProfile", null } });
                 PlayerInfoManager.Instance.AddRuby(5);
                 Cloud.LoadProfile(Answer);
                 game.Run("wait 0.1");

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.Events;
 using GoogleMobileAds.Api;
@@ -18,6 +19,8 @@ namespace NorriLix
 
             rewardBasedVideo = RewardBasedVideoAd.Instance;
             rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
+            rewardBasedVideo.OnAdClosed += HandleRewardBasedVideoClosed;
+            rewardBasedVideo.OnAdFailedToLoad += HandleRewardBasedVideoFailedToLoad;
 
             Ad.OnShowAd += Show;
             Ad.OnGetReady += GetReady;
@@ -53,12 +56,27 @@ namespace NorriLix
 
         void HandleRewardBasedVideoRewarded(object sender, Reward args)
         {
-            // Reload first so another ad can become ready. Apart from Start, this is the only
-            // place a load is requested.
+            // Reload first so another ad can become ready.
             Cache();
             Ad.HandleVideoClosed(true);
 
             Debug.Log("HandleRewardBasedVideoRewarded event received");
+        }
+
+        /// <summary>
+        /// Comes after the reward when the video played to its end, and alone when it was closed
+        /// before; then the caller is answered false.
+        /// </summary>
+        void HandleRewardBasedVideoClosed(object sender, EventArgs args)
+        {
+            Cache();
+            Ad.HandleVideoClosed(false);
+        }
+
+        void HandleRewardBasedVideoFailedToLoad(object sender, AdFailedToLoadEventArgs args)
+        {
+            Debug.Log("HandleRewardBasedVideoFailedToLoad event received: " + args.Message);
+            Invoke("Cache", 30f);
         }
     }
 }

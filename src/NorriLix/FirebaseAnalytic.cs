@@ -16,12 +16,13 @@ namespace NorriLix
         {
             if (dimensions != null)
             {
-                // Each pair becomes its own one-parameter event. Three dimensions log the name
-                // three times, and an empty dictionary logs nothing.
+                // One event with a parameter for each pair, also when there are none.
+                List<Parameter> parameters = new List<Parameter>();
                 foreach (KeyValuePair<string, string> entry in dimensions)
                 {
-                    FirebaseAnalytics.LogEvent(name, entry.Key, entry.Value);
+                    parameters.Add(new Parameter(entry.Key, entry.Value));
                 }
+                FirebaseAnalytics.LogEvent(name, parameters.ToArray());
             }
             else
             {

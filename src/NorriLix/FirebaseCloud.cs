@@ -259,9 +259,10 @@ namespace NorriLix {
                     var profileList = katsu.Objects;
                     foreach (var profile in profileList)
                     {
-                        // Every local profile type must have a saved child; a type added after the
-                        // save has a null Value, and ToString on it throws.
-                        profile.Init(snapshot.Child(profile.GetType().Name).Value.ToString());
+                        // A type with no saved child, such as one added after the save, keeps its
+                        // local profile.
+                        if (snapshot.Child(profile.GetType().Name).Value != null)
+                            profile.Init(snapshot.Child(profile.GetType().Name).Value.ToString());
                     }
                     Local.UpdateProfileKatsu(katsu);
                 }
@@ -294,6 +295,7 @@ namespace NorriLix {
             {
                 if (callback != null)
                     callback(new List<UserInfo>());
+                yield break;
             }
             else
             {
@@ -321,8 +323,6 @@ namespace NorriLix {
                     }
                 }
             }
-            // Also runs on the failure path, so a failed query can call the callback twice, first
-            // with the empty list and then with this one.
             userInfoList = userInfoList.OrderByDescending(item => item.score).ToList();
             if (callback != null)
                 callback(userInfoList);
@@ -341,15 +341,18 @@ namespace NorriLix {
 
             foreach (var fInfo in Social.Info.topFriends)
             {
-                // Each friend needs both a network mapping and a score; a friend missing either
-                // yields a null Value, and the ToString throws and ends the coroutine with no
-                // callback.
+                // Each friend needs both a network mapping and a score; a friend who has not yet
+                // submitted either is left out.
                 var idTask = _databaseReference.Child(network).Child(fInfo.id).GetValueAsync();
                 while (!idTask.IsCompleted) { yield return null; }
+                if (idTask.Result.Value == null)
+                    continue;
                 fInfo.firebaseId = idTask.Result.Value.ToString();
                 
                 var scoreTask = _databaseReference.Child("Score").Child("AllTime").Child(fInfo.firebaseId).GetValueAsync();
                 while (!scoreTask.IsCompleted) { yield return null; }
+                if (scoreTask.Result.Value == null)
+                    continue;
                 fInfo.score = int.Parse(scoreTask.Result.Value.ToString());
                 
                 // A copy is added because fInfo belongs to Social.Info.topFriends and its fields
@@ -365,12 +368,28 @@ namespace NorriLix {
         {
             UnityWebRequest www = UnityWebRequest.Get("https://functions.sample-game.example/timestamp");
             yield return www.Send();
+            if (www.isNetworkError || www.isHttpError) {
+                Debug.Log("send gift timestamp error: " + www.error);
+                www.Dispose();
+                if (callback != null) {
+                    callback(false, 0);
+                }
+                yield break;
+            }
             // The current time comes from a server endpoint rather than the device clock, so the
             // gift delay does not depend on the player's clock; the value is truncated to int.
             int now = (int)JsonConvert.DeserializeObject<JObject>(www.downloadHandler.text)["timestamp"];
+            www.Dispose();
 
             var idTask = _databaseReference.Child(network).Child(receiverId).GetValueAsync();
             while (!idTask.IsCompleted) { yield return null; }
+            // A receiver who has not yet submitted a user has no mapping, and gets no gift.
+            if (idTask.Result.Value == null) {
+                if (callback != null) {
+                    callback(false, 0);
+                }
+                yield break;
+            }
             string firebaseReceiverId = idTask.Result.Value.ToString();
 
             JObject response = null;
@@ -394,9 +413,8 @@ namespace NorriLix {
                 int leftTime = int.Parse(lastGift["nextTimestamp"].ToString()) - now;
                 if (leftTime > 0) {
                     Debug.Log("send gift need to wait: " + leftTime);
-                    // No null check here, unlike the success path, so a null callback throws when
-                    // the wait has not elapsed.
-                    callback(false, leftTime);
+                    if (callback != null)
+                        callback(false, leftTime);
                     yield break;
                 }
             }
@@ -418,11 +436,10 @@ namespace NorriLix {
             var updateTask = _databaseReference.Child("Gift").Child(firebaseReceiverId).Push().UpdateChildrenAsync(gift);
             while (!updateTask.IsCompleted) { yield return null; }
 
-            // Logged only; the callback below reports success even when the write failed.
             Debug.Log("send gift response: " + updateTask.Exception);
 
             if (callback != null) {
-                callback(true, 0);
+                callback(!updateTask.IsFaulted && !updateTask.IsCanceled, 0);
             }
         }
 
@@ -487,8 +504,7 @@ namespace NorriLix {
             Debug.Log("update gift finish ");
 
             if (callback != null) {
-                // Reports success whatever the outcome of the write task.
-                callback(true);
+                callback(!task.IsFaulted && !task.IsCanceled);
             }
         }
 
