@@ -75,7 +75,8 @@ public class InvestmentController : Singleton<InvestmentController>
     
     valueIncomeClick.Clear();
     // Copied, not referenced, so the Clear above acts on this object and not on the tap script's.
-    valueIncomeClick.AddValue(Singleton<TapScript>.Instance.mRewardPerTap.value, Singleton<TapScript>.Instance.mRewardPerTap.unit);
+    Cost rewardPerTap = Singleton<TapScript>.Instance.mRewardPerTap;
+    valueIncomeClick.AddValue(rewardPerTap.value, rewardPerTap.unit);
 
     GetAllIncome.AddValue(valueIncomeClick.value * Singleton<TapScript>.Instance.lastTapPerSec, valueIncomeClick.unit);
   }

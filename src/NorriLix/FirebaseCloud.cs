@@ -261,8 +261,9 @@ namespace NorriLix {
                     {
                         // A type with no saved child, such as one added after the save, keeps its
                         // local profile.
-                        if (snapshot.Child(profile.GetType().Name).Value != null)
-                            profile.Init(snapshot.Child(profile.GetType().Name).Value.ToString());
+                        var saved = snapshot.Child(profile.GetType().Name).Value;
+                        if (saved != null)
+                            profile.Init(saved.ToString());
                     }
                     Local.UpdateProfileKatsu(katsu);
                 }
