@@ -75,7 +75,7 @@ public class FortuneScript : Singleton<FortuneScript>
 
     public void CheckAndOpenFortune()
     {
-        if (PopupManager.Instance.CheckCanShowPopupAndSetQueue(PopupType.FORTUNE))
+        if (PopupManager.Instance.CheckCanShowPopup(PopupType.FORTUNE))
         {
             OpenFortune();
         }

@@ -26,9 +26,9 @@ public class PopupManager : Singleton<PopupManager>
   {
     if (popupQueueList.Count > 0)
     {
-      PopupType temp = popupQueueList[0];
+      PopupType nextType = popupQueueList[0];
       popupQueueList.RemoveAt(0);
-      if (temp == PopupType.FORTUNE)
+      if (nextType == PopupType.FORTUNE)
       {
         // The fortune event opens 20 seconds after the popup closes.
         Invoke("ShowEvent", 20f);
@@ -42,9 +42,9 @@ public class PopupManager : Singleton<PopupManager>
   }
 
   /// <summary>
-  /// Despite the name, it never adds to the queue; it only reports whether a popup may open now.
+  /// Reports whether a popup may open now; it adds nothing to the queue.
   /// </summary>
-  public bool CheckCanShowPopupAndSetQueue(PopupType _type)
+  public bool CheckCanShowPopup(PopupType _type)
   {
     if (currentType != PopupType.NONE)
     {
