@@ -260,13 +260,13 @@ public class TapScript : Singleton<TapScript>, IPointerClickHandler, IPointerDow
             tapPerSecAnim = tapPerSecText.gameObject.GetComponent<Animator>();
         }
 
-        string CONST_FULLTAPPERSEC = cnt.ToString() + " Tap/s";
+        string tapPerSecStr = cnt.ToString() + " Tap/s";
         // Over 30 taps/s: green, size 35, black outline. 21–30: size 30. 1–20: size 25. At 0 the
         // text clears and the bounce stops.
         if (cnt > 30)
         {
             tapPerSecText.resizeTextMaxSize = 35;
-            tapPerSecText.text = "<color=#25C426FF>" + CONST_FULLTAPPERSEC + "</color>";
+            tapPerSecText.text = "<color=#25C426FF>" + tapPerSecStr + "</color>";
             tapPerSecAnim.SetBool("IsBounce", true);
             if (tapPerSecOutline.effectColor != Color.black)
                 tapPerSecOutline.effectColor = Color.black;
@@ -275,7 +275,7 @@ public class TapScript : Singleton<TapScript>, IPointerClickHandler, IPointerDow
         else if (cnt <= 30 && cnt >= 21)
         {
             tapPerSecText.resizeTextMaxSize = 30;
-            tapPerSecText.text = CONST_FULLTAPPERSEC;
+            tapPerSecText.text = tapPerSecStr;
             tapPerSecAnim.SetBool("IsBounce", true);
             if (tapPerSecOutline.effectColor != Color.white)
                 tapPerSecOutline.effectColor = Color.white;
@@ -283,7 +283,7 @@ public class TapScript : Singleton<TapScript>, IPointerClickHandler, IPointerDow
         else if (cnt > 0)
         {
             tapPerSecText.resizeTextMaxSize = 25;
-            tapPerSecText.text = CONST_FULLTAPPERSEC;
+            tapPerSecText.text = tapPerSecStr;
             tapPerSecAnim.SetBool("IsBounce", true);
             if (tapPerSecOutline.effectColor != Color.white)
                 tapPerSecOutline.effectColor = Color.white;
