@@ -136,9 +136,9 @@ public class MailPopupScript : Singleton<MailPopupScript>
           break;
         case "money":
           // A zero income is treated as 1, so the money reward is never worth zero.
-          float a = Singleton<InvestContoller>.Instance.SumIncome.value;
-          if (a == 0) { a = 1; }
-          Singleton<ParticleManager>.Instance.PlayCoinBlast((a * curReward.amount), Singleton<InvestContoller>.Instance.SumIncome.unit);
+          float income = Singleton<InvestContoller>.Instance.SumIncome.value;
+          if (income == 0) { income = 1; }
+          Singleton<ParticleManager>.Instance.PlayCoinBlast((income * curReward.amount), Singleton<InvestContoller>.Instance.SumIncome.unit);
           break;
         case "tap":
           Singleton<SpecialManager>.Instance.StartTapSpecial(SpecialType.TAP, curReward.amount, curReward.timeInSec);

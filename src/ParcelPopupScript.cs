@@ -61,20 +61,16 @@ public class ParcelPopupScript : Singleton<ParcelPopupScript>
           // The end point uses the mouse position while the start uses the touch position; on
           // touch devices Unity mirrors the first touch into the mouse position.
           endPos = Input.mousePosition;
-          Vector2 temp = endPos - startPos;
-          dist = Mathf.Sqrt(Mathf.Pow(temp.x, 2) + Mathf.Pow(temp.y, 2));
+          Vector2 swipe = endPos - startPos;
+          dist = Mathf.Sqrt(Mathf.Pow(swipe.x, 2) + Mathf.Pow(swipe.y, 2));
           // 57.295776 converts radians to degrees. With zero x movement the division gives an
           // infinity, which Atan maps to ±90.
-          angle = Mathf.Atan(temp.y / temp.x) * 57.295776f;
+          angle = Mathf.Atan(swipe.y / swipe.x) * 57.295776f;
           duration = Time.time - startTime;
           speed = dist / duration;
 
           if (startPos.y < endPos.y)
           {
-            if (angle < 0)
-            {
-              angle = angle * 1;
-            }
             // A swipe counts only if it goes upward, covers over 50 px and moves faster than 500
             // px per second.
             if (dist > 50 && speed > 500)
@@ -107,11 +103,11 @@ public class ParcelPopupScript : Singleton<ParcelPopupScript>
     maskBoxAnim.Play(0);
     rewardAnim.Play(0);
 
-    bool are = false;
+    bool isRewardAllowed = false;
 
     // Rerolls until the result isn't a gem, or gems are still allowed; if the daily gem cap is
     // reached and gem is the only box, this loop never ends.
-    while (are == false)
+    while (isRewardAllowed == false)
     {
       randomConfig = UnityEngine.Random.Range(0, 100);
 
@@ -128,12 +124,12 @@ public class ParcelPopupScript : Singleton<ParcelPopupScript>
       {
         if (!Singleton<PlayerInfoManager>.Instance.isMaxGemForBox)
         {
-          are = true;
+          isRewardAllowed = true;
         }
       }
       else
       {
-        are = true;
+        isRewardAllowed = true;
       }
     }
 
@@ -155,9 +151,9 @@ public class ParcelPopupScript : Singleton<ParcelPopupScript>
           Singleton<ParcelScript>.Instance.RandomTime();
           break;
         case "money":
-          float a = Singleton<InvestContoller>.Instance.SumIncome.value;
-          if (a == 0) { a = 1; }
-          Singleton<ParticleManager>.Instance.PlayCoinBlast((a * curReward.amount), Singleton<InvestContoller>.Instance.SumIncome.unit);
+          float income = Singleton<InvestContoller>.Instance.SumIncome.value;
+          if (income == 0) { income = 1; }
+          Singleton<ParticleManager>.Instance.PlayCoinBlast((income * curReward.amount), Singleton<InvestContoller>.Instance.SumIncome.unit);
           
           Singleton<ParcelScript>.Instance.RandomTime();
           break;
