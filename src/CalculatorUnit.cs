@@ -24,8 +24,7 @@ public class CalculatorUnit : MonoBehaviour
        
         // Each unit step is ×1000. Example: 2.5 at unit 3 into unit 1 gives 2.5 × 1000² =
         // 2,500,000. A higher target divides instead.
-        float pow = value * Mathf.Pow(1000, unit- targetUnit);
-        newValue = pow;
+        newValue = value * Mathf.Pow(1000, unit- targetUnit);
     }
 
 }

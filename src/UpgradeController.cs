@@ -99,8 +99,8 @@ public class UpgradeController : Singleton<UpgradeController>
         constIncom = upgradeConfig.upgrades[0].income;
         constPrice = upgradeConfig.upgrades[0].price;
         // Config stores growth as a percentage; e.g. 15 becomes a multiplier of 1.15.
-        variantIncom = ((float)upgradeConfig.upgrades[0].variantIncom * 0.01f + 1);
-        variantPrite = ((float)upgradeConfig.upgrades[0].variantPrite * 0.01f + 1);
+        variantIncom = upgradeConfig.upgrades[0].variantIncom * 0.01f + 1;
+        variantPrite = upgradeConfig.upgrades[0].variantPrite * 0.01f + 1;
         ShowUpgrade();
         Local.SaveProfile();
         UpdateIncomePreClick();
