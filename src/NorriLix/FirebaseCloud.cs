@@ -409,8 +409,8 @@ namespace NorriLix {
                 // Sorted ascending by nextTimestamp, so the last element holds the latest gift.
                 // Example: stored 1000 and 4600 with now = 3000 give leftTime 1600, and the send
                 // is refused.
-                var comparer = response.AsJEnumerable().OrderBy(i => i.First["nextTimestamp"]).ToList();
-                var lastGift = (JObject)comparer[comparer.Count - 1].First;
+                var giftsByTime = response.AsJEnumerable().OrderBy(i => i.First["nextTimestamp"]).ToList();
+                var lastGift = (JObject)giftsByTime[giftsByTime.Count - 1].First;
                 int leftTime = int.Parse(lastGift["nextTimestamp"].ToString()) - now;
                 if (leftTime > 0) {
                     Debug.Log("send gift need to wait: " + leftTime);
