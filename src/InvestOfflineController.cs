@@ -39,20 +39,20 @@ public class InvestOfflineController : Singleton<InvestOfflineController>
 		float amountSingle = 0;
 		int unitCode = 0;
 		sumValue.Clear ();
-		float dt = 0;
+		float maxMinutes = 0;
 
 		foreach (var invest in _investProfile.invests)
 		{
 			if (invest.levelOff > 0)
 			{
 				NorriLix.Invest inv = _investCF.GetInvestById (invest.id);
-				dt = inv.baseTime * invest.levelOff;
+				maxMinutes = inv.baseTime * invest.levelOff;
 				float t = totalMinutes;
 				// Offline time is capped for each shop at baseTime * levelOff minutes and then
 				// turned into seconds. For example, baseTime 30 at levelOff 2 caps it at 60
 				// minutes, which is 3600 seconds.
-				if (totalMinutes > dt)
-					t = dt;
+				if (totalMinutes > maxMinutes)
+					t = maxMinutes;
 				t *= 60;
 				CalculatorUnit.UpdateUnit (invest.income * inv.baseIncomeOffline * invest.levelOff * t * Singleton<PlayerInfoManager>.Instance.BonusMoney, invest.incomeUnit, out amountSingle, out unitCode);
 				sumValue.AddValue (amountSingle, unitCode);
