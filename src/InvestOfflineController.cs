@@ -115,6 +115,6 @@ public class InvestOfflineController : Singleton<InvestOfflineController>
 			}
 		}
 		if (maxLevelOff > 0)
-			NotificationManager.PushNotification ("offlineincome", timeSecond);
+			NotificationManager.PushNotification (NotificationManager.OFFLINEINCOME, timeSecond);
 	}
 }
