@@ -69,9 +69,7 @@ public class ResetController : MonoBehaviour
             _invest.priceUnit = 0;
             _invest.income = 0f;
             _invest.incomeUnit = 0;
-            // Only the local variable takes the result of the conversion; the list keeps the entry
-            // set by the lines above.
-            _invest = _invest.ConvestInvestData();
+            _invest.ConvestInvestData();
         }
     }
 
@@ -95,6 +93,6 @@ public class ResetController : MonoBehaviour
         _invest.priceUnit = 0;
         _invest.income = 0f;
         _invest.incomeUnit = 0;
-        _invest = _invest.ConvestInvestData();
+        _invest.ConvestInvestData();
     }
 }
